@@ -77,8 +77,9 @@ namespace OldPeopleAwarenessProgram
             if (m_OriginalState == AwarenessState.Patrolling)
             {
                 m_OldPeopleController.target = ed;
-                m_CurrentState = AwarenessState.Patrolling;
             }
+
+            m_CurrentState = m_OriginalState;
         }
 
         protected virtual void Start()
@@ -106,6 +107,10 @@ namespace OldPeopleAwarenessProgram
 
                 case AwarenessState.Patrolling:
                     PatrolStuff();
+                    break;
+
+                case AwarenessState.Alerted:
+                    AlertedStuff();
                     break;
 
                 case AwarenessState.RecentlyAlerted:
@@ -174,8 +179,7 @@ namespace OldPeopleAwarenessProgram
             // ReturnToTask and rechecks in the same frame.
             if (Time.time - m_alertPointReachedTime > m_loiterTime)
             {
-                // Assigned directly, so m_AwarenessChangeCallback is not raised for this change.
-                m_CurrentState = AwarenessState.ReturnToTask;
+                UpdateState(AwarenessState.ReturnToTask);
                 AwarenessCheck();
             }
         }
@@ -189,7 +193,7 @@ namespace OldPeopleAwarenessProgram
             // Alerted.
             if (m_CurrentTarget.GetNoiseActorType == NoiseActorType.Moving && m_CurrentTarget.NoiseLevel < m_AwarenessTreshold)
             {
-                m_CurrentState = AwarenessState.Alerted;
+                UpdateState(AwarenessState.Alerted);
             }
 
             // Re-setting the same target refreshes m_TargetTr every frame, so the guard follows a
@@ -236,11 +240,11 @@ namespace OldPeopleAwarenessProgram
 
         protected virtual void AwarenessCheck()
         {
-            // With nothing nearby, any state other than Dormant or RecentlyAlerted becomes
-            // RecentlyAlerted and the check stops. Dormant falls through to an empty loop.
+            // With nothing nearby, Alerted or Chasing becomes RecentlyAlerted and the check stops.
+            // Other states fall through to an empty loop.
             if (m_NoiseActorsInVicinity == null || m_NoiseActorsInVicinity.Count == 0)
             {
-                if (m_CurrentState != AwarenessState.Dormant && m_CurrentState != AwarenessState.RecentlyAlerted)
+                if (m_CurrentState == AwarenessState.Alerted || m_CurrentState == AwarenessState.Chasing)
                 {
                     UpdateState(AwarenessState.RecentlyAlerted);
 
@@ -270,9 +274,9 @@ namespace OldPeopleAwarenessProgram
                         else if (m_CurrentState != AwarenessState.Alerted && m_CurrentState != AwarenessState.InitiateAlert)
                         {
                             // In the other states the target is taken and Alerted is set at once,
-                            // with no pause and no callback.
+                            // with no pause.
                             SetCurrentTarget(m_NoiseActorsInVicinity[i]);
-                            m_CurrentState = AwarenessState.Alerted;
+                            UpdateState(AwarenessState.Alerted);
                         }
                     }
                 }
@@ -292,7 +296,7 @@ namespace OldPeopleAwarenessProgram
                     else if (m_CurrentState != AwarenessState.Alerted && m_CurrentState != AwarenessState.InitiateAlert)
                     {
                         SetCurrentTarget(m_NoiseActorsInVicinity[i]);
-                        m_CurrentState = AwarenessState.Alerted;
+                        UpdateState(AwarenessState.Alerted);
                     }
                 }
             }
@@ -300,7 +304,7 @@ namespace OldPeopleAwarenessProgram
             // A moving target whose drag exceeds 6 turns Alerted into Chasing.
             if (m_CurrentState == AwarenessState.Alerted && m_CurrentTarget != null && m_CurrentTarget.GetNoiseActorType == NoiseActorType.Moving && m_CurrentTarget.GetAwarenessDrag(transform.position) > 6.0f)
             {
-                m_CurrentState = AwarenessState.Chasing;
+                UpdateState(AwarenessState.Chasing);
             }
         }
 
@@ -327,6 +331,15 @@ namespace OldPeopleAwarenessProgram
                 case AwarenessState.Alerted:
                     break;
 
+                case AwarenessState.RecentlyAlerted:
+                    // Stamps the start of the loiter that RecentlyAlertedStuff measures.
+                    m_alertPointReachedTime = Time.time;
+                    break;
+
+                case AwarenessState.ReturnToTask:
+                    m_OldPeopleController.target = m_firstBase;
+                    break;
+
                 case AwarenessState.InitiateAlert:
                     // Stamps the start of the pause that InitiateAlertStuff measures.
                     // m_Exclamationmark must be assigned.
@@ -338,20 +351,8 @@ namespace OldPeopleAwarenessProgram
                 m_AwarenessChangeCallback(state);
         }
 
-        /// <summary>
-        /// Arrival is ignored while there is no current target.
-        /// </summary>
         protected virtual void OnReachedDestination()
         {
-            if (m_CurrentTarget == null)
-            {
-                return;
-            }
-            float dist = (m_CurrentTarget.ActorPosition - transform.position).magnitude;
-            if (dist > 1.0f)
-            {
-            }
-
             switch (m_CurrentState)
             {
                 case AwarenessState.Dormant:
@@ -360,6 +361,10 @@ namespace OldPeopleAwarenessProgram
 
                 case AwarenessState.Patrolling:
                     ReachedPatrolPoint();
+                    break;
+
+                case AwarenessState.Alerted:
+                    ReachedAlertPoint();
                     break;
 
                 case AwarenessState.Chasing:
@@ -374,9 +379,11 @@ namespace OldPeopleAwarenessProgram
 
         protected virtual void ReachedBasePosition()
         {
-            if (m_CurrentState != AwarenessState.Dormant)
+            m_CurrentTarget = null;
+
+            if (m_CurrentState != m_OriginalState)
             {
-                UpdateState(AwarenessState.Dormant);
+                UpdateState(m_OriginalState);
                 Debug.Log("ReachedBasePosition");
             }
         }
@@ -416,8 +423,14 @@ namespace OldPeopleAwarenessProgram
         /// </summary>
         private void SetCurrentTarget(INoiseActor noiseActor)
         {
+            if (noiseActor != m_CurrentTarget && m_TargetChange != null)
+            {
+                m_TargetChange();
+            }
+
             m_CurrentTarget = noiseActor;
             m_TargetTr.position = m_CurrentTarget.ActorPosition;
+            m_OldPeopleController.target = m_TargetTr;
         }
     }
 }
