@@ -3,8 +3,9 @@ using UnityEngine;
 namespace OldPeopleAwarenessProgram
 {
     /// <summary>
-    /// The mover that AwarenessBase steers: walks toward target while canMove, and calls
-    /// m_DestinationCallback on every frame in which it stands within stoppingDistance of target.
+    /// The mover that AwarenessBase steers: while canMove it walks toward target, and on every
+    /// frame in which it stands within stoppingDistance of target it stays and calls
+    /// m_DestinationCallback.
     /// </summary>
     public class OldPeopleController : MonoBehaviour
     {
@@ -24,16 +25,18 @@ namespace OldPeopleAwarenessProgram
 
             Vector3 toTarget = target.position - transform.position;
 
-            if (canMove)
+            if (toTarget.magnitude <= stoppingDistance)
+            {
+                if (m_DestinationCallback != null)
+                {
+                    m_DestinationCallback();
+                }
+            }
+            else if (canMove)
             {
                 // Never steps past the target.
                 float step = System.Math.Min(speed * Time.deltaTime, toTarget.magnitude);
                 transform.position += toTarget.normalized * step;
-            }
-
-            if ((target.position - transform.position).magnitude <= stoppingDistance && m_DestinationCallback != null)
-            {
-                m_DestinationCallback();
             }
         }
     }
