@@ -62,8 +62,8 @@ public static class Program
         TV tv = tvGo.AddComponent<TV>();
         tv.audioEvents = new[] { "SFX/TV/On", "SFX/TV/Show", "SFX/TV/Laughter" };
         tv.audioOffset = new GameObject("TV speaker");
-        tv.m_noiseLevel = 4f;
-        tv.m_carryDistance = 5f;
+        tv.m_noiseLevel = 8f;
+        tv.m_carryDistance = 14f;
 
         foreach (GameObject go in new[] { playerGo, guard.gameObject, patrol.gameObject, tvGo })
         {

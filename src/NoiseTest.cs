@@ -54,8 +54,8 @@ public class NoiseTest : MonoBehaviour, INoiseActor
     }
 
     /// <summary>
-    /// An inactive actor always returns 0. Example: 5 units away, carry 10, level 4 gives 5 / 10 *
-    /// 4 = 2.
+    /// An inactive actor always returns 0. Example: 5 units away, carry 10, level 4 gives (1 - 5 /
+    /// 10) * 4 = 2.
     /// </summary>
     public float GetAwarenessDrag(Vector3 position)
     {
@@ -66,8 +66,8 @@ public class NoiseTest : MonoBehaviour, INoiseActor
 
         float dist = (this.ActorPosition - position).magnitude;
 
-        // A CarryDistance of 0 yields infinity, or NaN at zero distance.
-        float val = (dist / this.CarryDistance) * this.NoiseLevel;
+        // A CarryDistance of 0 yields 0, or NaN at zero distance.
+        float val = System.Math.Max(0f, 1f - dist / this.CarryDistance) * this.NoiseLevel;
 
         return val;
     }

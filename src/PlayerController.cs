@@ -106,8 +106,8 @@ public class PlayerController : MonoBehaviour, INoiseActor
     }
 
     /// <summary>
-    /// A standing player returns 0 because m_magnitudeLastFrame is 0. Example: 8 units away, carry
-    /// 10, level 5 gives 4, above the default threshold of 3.
+    /// A standing player returns 0 because m_magnitudeLastFrame is 0. Example: 2 units away, carry
+    /// 10, level 5 gives 4, above the default threshold of 3; from 10 units on it gives 0.
     /// </summary>
     public float GetAwarenessDrag(Vector3 position)
     {
@@ -118,7 +118,7 @@ public class PlayerController : MonoBehaviour, INoiseActor
 
         float dist = (this.ActorPosition - position).magnitude;
 
-        float val = (dist / this.CarryDistance) * this.NoiseLevel;
+        float val = Math.Max(0f, 1f - dist / this.CarryDistance) * this.NoiseLevel;
 
         return val;
     }

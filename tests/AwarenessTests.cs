@@ -40,7 +40,7 @@ public class AwarenessTests : SceneTest
     public void GuardCountsActorsInItsTriggerAndIgnoresADragAtTheThreshold()
     {
         AwarenessBase guard = Guard<AwarenessBase>(Vector3.zero, 5);
-        NoiseTest noise = Noise(new Vector3(3, 0, 0), 1);
+        NoiseTest noise = Noise(new Vector3(5, 0, 0), 6);
 
         Frames(5);
         Assert.Equal(1, guard.NoiseActorCount);
@@ -55,7 +55,7 @@ public class AwarenessTests : SceneTest
     public void AlertedGuardPausesWalksToTheNoiseLoitersAndReturns()
     {
         AwarenessBase guard = Guard<AwarenessBase>(Vector3.zero, 10);
-        NoiseTest noise = Noise(new Vector3(5, 0, 0), 1);
+        NoiseTest noise = Noise(new Vector3(5, 0, 0), 8);
         List<(float time, Vector3 position)> changes = new List<(float, Vector3)>();
         guard.m_AwarenessChangeCallback += state => changes.Add((Time.time, guard.transform.position));
 
@@ -76,7 +76,9 @@ public class AwarenessTests : SceneTest
     [Fact]
     public void GuardChasesAMovingTargetLouderThanSix()
     {
-        PlayerController player = Player(new Vector3(13, 0, 0));
+        PlayerController player = Player(new Vector3(2, 0, 0));
+        player.m_NoiseLevel = 10f;
+        player.moveSpeed = 1f;
         AwarenessBase guard = Guard<AwarenessBase>(Vector3.zero, 20);
         Input.SetAxis("Vertical", 1);
 
@@ -94,11 +96,11 @@ public class AwarenessTests : SceneTest
         AwarenessBase guard = Guard<AwarenessBase>(Vector3.zero, 10);
         int targetChanges = 0;
         guard.m_TargetChange = () => targetChanges++;
-        Noise(new Vector3(5, 0, 0), 1);
+        Noise(new Vector3(5, 0, 0), 8);
         RunUntil(() => guard.m_CurrentState == AwarenessState.Alerted);
         Assert.Equal(1, targetChanges);
 
-        NoiseTest louder = Noise(new Vector3(-8, 0, 0), 1);
+        NoiseTest louder = Noise(new Vector3(-2, 0, 0), 8);
         Frames(1);
 
         Assert.Equal(louder, guard.m_CurrentTarget);
@@ -116,7 +118,7 @@ public class AwarenessTests : SceneTest
         second.position = new Vector3(50, 0, 6);
         PatrolAwareness patrol = Guard<PatrolAwareness>(patrolSpawn, 2, AwarenessState.Patrolling, second);
         patrol.m_secondBase = second;
-        NoiseTest noise = Noise(new Vector3(52, 0, 3), 2);
+        NoiseTest noise = Noise(new Vector3(52, 0, 3), 8);
         noise.IsActive = false;
 
         List<Vector3> guardVisits = new List<Vector3>(), patrolVisits = new List<Vector3>();

@@ -76,7 +76,8 @@ public class GameTests : SceneTest
         Input.SetAxis("Horizontal", 1);
         Frames(1);
         float distance = (player.transform.position - listener).magnitude;
-        Assert.Equal(distance / 10f * 5f, player.GetAwarenessDrag(listener), 5);
+        Assert.Equal((1f - distance / 10f) * 5f, player.GetAwarenessDrag(listener), 5);
+        Assert.Equal(0f, player.GetAwarenessDrag(new Vector3(-20, 0, 0)));
 
         player.IsActive = false;
         Assert.Equal(0f, player.GetAwarenessDrag(listener));
@@ -93,12 +94,12 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void NoiseTestIsSilentUntilActive()
+    public void NoiseTestFadesOutAtItsCarryDistanceAndIsSilentUntilActive()
     {
-        NoiseTest noise = Noise(new Vector3(5, 0, 0), 4f);
-        noise.m_carryDistance = 10f;
+        NoiseTest noise = Noise(new Vector3(2.5f, 0, 0), 4f);
 
-        Assert.Equal(2f, noise.GetAwarenessDrag(Vector3.zero));
+        Assert.Equal(3f, noise.GetAwarenessDrag(Vector3.zero));
+        Assert.Equal(0f, noise.GetAwarenessDrag(new Vector3(20, 0, 0)));
         noise.IsActive = false;
         Assert.Equal(0f, noise.GetAwarenessDrag(Vector3.zero));
     }

@@ -53,7 +53,7 @@ public abstract class SceneTest
         go.AddComponent<SphereCollider>();
         NoiseTest noise = go.AddComponent<NoiseTest>();
         noise.m_noiseLevel = level;
-        noise.m_carryDistance = 1f;
+        noise.m_carryDistance = 10f;
         noise.IsActive = true;
         go.SetActive(true);
         return noise;
