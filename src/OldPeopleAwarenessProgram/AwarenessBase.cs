@@ -148,14 +148,15 @@ namespace OldPeopleAwarenessProgram
 
         /// <summary>
         /// The guard stands frozen for m_initiationTime seconds, with the marker shown by
-        /// UpdateState. Then it commits to the pending target and may move again, or drops back to
-        /// Dormant when there is none.
+        /// UpdateState. Then it hides the marker and commits to the pending target and may move
+        /// again, or drops back to Dormant when there is none.
         /// </summary>
         protected virtual void InitiateAlertStuff()
         {
             Debug.Log("Time.time - Init " + (Time.time - m_initiateAlertTime));
             if (Time.time - m_initiateAlertTime > m_initiationTime)
             {
+                m_Exclamationmark.gameObject.SetActive(false);
                 if (m_initiateTarget != null)
                 {
                     SetCurrentTarget(m_initiateTarget);
@@ -282,10 +283,6 @@ namespace OldPeopleAwarenessProgram
                 }
                 else if (m_NoiseActorsInVicinity[i] != m_CurrentTarget && m_NoiseActorsInVicinity[i].GetAwarenessDrag(transform.position) > m_CurrentTarget.GetAwarenessDrag(transform.position))
                 {
-                    // Once a target exists, any other actor with a strictly greater drag replaces
-                    // it, even while Alerted.
-                    SetCurrentTarget(m_NoiseActorsInVicinity[i]);
-
                     if (m_CurrentState == AwarenessState.Dormant)
                     {
                         m_initiateTarget = m_NoiseActorsInVicinity[i];
@@ -293,7 +290,12 @@ namespace OldPeopleAwarenessProgram
 
                         return;
                     }
-                    else if (m_CurrentState != AwarenessState.Alerted && m_CurrentState != AwarenessState.InitiateAlert)
+
+                    // Once a target exists, any other actor with a strictly greater drag replaces
+                    // it, even while Alerted.
+                    SetCurrentTarget(m_NoiseActorsInVicinity[i]);
+
+                    if (m_CurrentState != AwarenessState.Alerted && m_CurrentState != AwarenessState.InitiateAlert)
                     {
                         SetCurrentTarget(m_NoiseActorsInVicinity[i]);
                         UpdateState(AwarenessState.Alerted);
