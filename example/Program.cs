@@ -17,7 +17,7 @@ public static class Program
         return go;
     }
 
-    private static T Guard<T>(string name, Vector3 position, float hearing, Transform ed) where T : AwarenessBase
+    private static T Guard<T>(string name, Vector3 position, float hearing, Transform patrolPoint) where T : AwarenessBase
     {
         GameObject go = Inactive(name, position);
         SphereCollider trigger = go.AddComponent<SphereCollider>();
@@ -29,7 +29,7 @@ public static class Program
         guard.m_Exclamationmark.SetActive(false);
         guard.m_AwarenessChangeCallback = state => Console.WriteLine("{0:F2}s {1}: {2} at {3}", Time.time, name, state, go.transform.position);
         // A protected serialized field, filled as the engine's loader fills it.
-        typeof(AwarenessBase).GetField("ed", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(guard, ed);
+        typeof(AwarenessBase).GetField("m_patrolPoint", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(guard, patrolPoint);
         return guard;
     }
 

@@ -10,7 +10,7 @@ public class AwarenessTests : SceneTest
 {
     private readonly List<AwarenessState> states = new List<AwarenessState>();
 
-    private T Guard<T>(Vector3 position, float hearing, AwarenessState original = AwarenessState.Dormant, Transform ed = null) where T : AwarenessBase
+    private T Guard<T>(Vector3 position, float hearing, AwarenessState original = AwarenessState.Dormant, Transform patrolPoint = null) where T : AwarenessBase
     {
         GameObject go = Inactive("Guard", position);
         SphereCollider trigger = go.AddComponent<SphereCollider>();
@@ -22,7 +22,7 @@ public class AwarenessTests : SceneTest
         guard.m_Exclamationmark.SetActive(false);
         guard.m_OriginalState = original;
         guard.m_AwarenessChangeCallback = states.Add;
-        typeof(AwarenessBase).GetField("ed", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(guard, ed);
+        typeof(AwarenessBase).GetField("m_patrolPoint", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(guard, patrolPoint);
         go.SetActive(true);
         return guard;
     }
@@ -110,9 +110,9 @@ public class AwarenessTests : SceneTest
     [Fact]
     public void PatrollingGuardsRoundTheirPointsAndPatrolAgainAfterAnAlert()
     {
-        Transform ed = new GameObject("ed").transform;
-        ed.position = new Vector3(6, 0, 0);
-        AwarenessBase guard = Guard<AwarenessBase>(Vector3.zero, 2, AwarenessState.Patrolling, ed);
+        Transform patrolPoint = new GameObject("Patrol point").transform;
+        patrolPoint.position = new Vector3(6, 0, 0);
+        AwarenessBase guard = Guard<AwarenessBase>(Vector3.zero, 2, AwarenessState.Patrolling, patrolPoint);
         Vector3 patrolSpawn = new Vector3(50, 0, 0);
         Transform second = new GameObject("second base").transform;
         second.position = new Vector3(50, 0, 6);
@@ -134,13 +134,13 @@ public class AwarenessTests : SceneTest
         }
         Func<bool> walk = () =>
         {
-            Visit(guardVisits, guard, Vector3.zero, ed.position);
+            Visit(guardVisits, guard, Vector3.zero, patrolPoint.position);
             Visit(patrolVisits, patrol, patrolSpawn, second.position);
             return patrolVisits.Count >= 4;
         };
 
         RunUntil(walk);
-        Assert.Equal(new[] { Vector3.zero, ed.position, Vector3.zero, ed.position }, guardVisits.Take(4));
+        Assert.Equal(new[] { Vector3.zero, patrolPoint.position, Vector3.zero, patrolPoint.position }, guardVisits.Take(4));
         Assert.Equal(new[] { patrolSpawn, second.position, patrolSpawn, second.position }, patrolVisits);
 
         noise.IsActive = true;

@@ -25,7 +25,7 @@ namespace OldPeopleAwarenessProgram
         protected Transform m_firstBase;
 
         [SerializeField]
-        protected Transform ed;
+        protected Transform m_patrolPoint;
 
         public AwarenessState m_CurrentState;
 
@@ -73,10 +73,10 @@ namespace OldPeopleAwarenessProgram
             m_firstBase.gameObject.name = gameObject.name + "'s first base";
 
             // A Patrolling start overrides the awareness target set above and heads straight for
-            // ed.
+            // m_patrolPoint.
             if (m_OriginalState == AwarenessState.Patrolling)
             {
-                m_OldPeopleController.target = ed;
+                m_OldPeopleController.target = m_patrolPoint;
             }
 
             m_CurrentState = m_OriginalState;
@@ -392,13 +392,13 @@ namespace OldPeopleAwarenessProgram
 
         protected virtual void ReachedPatrolPoint()
         {
-            // Within 3 units of the first base the guard heads to ed; anywhere else it heads back
-            // to the first base.
+            // Within 3 units of the first base the guard heads to m_patrolPoint; anywhere else it heads
+            // back to the first base.
             float distanceToBase = (transform.position - m_firstBase.position).magnitude;
 
             if (distanceToBase < 3f)
             {
-                m_OldPeopleController.target = ed;
+                m_OldPeopleController.target = m_patrolPoint;
             }
             else
             {
