@@ -67,9 +67,7 @@ public class NoiseTest : MonoBehaviour, INoiseActor
         float dist = (this.ActorPosition - position).magnitude;
 
         // A CarryDistance of 0 yields 0, or NaN at zero distance.
-        float val = System.Math.Max(0f, 1f - dist / this.CarryDistance) * this.NoiseLevel;
-
-        return val;
+        return System.Math.Max(0f, 1f - dist / this.CarryDistance) * this.NoiseLevel;
     }
 
     public NoiseActorType GetNoiseActorType

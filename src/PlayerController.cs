@@ -118,9 +118,7 @@ public class PlayerController : MonoBehaviour, INoiseActor
 
         float dist = (this.ActorPosition - position).magnitude;
 
-        float val = Math.Max(0f, 1f - dist / this.CarryDistance) * this.NoiseLevel;
-
-        return val;
+        return Math.Max(0f, 1f - dist / this.CarryDistance) * this.NoiseLevel;
     }
 
     private void Update()
@@ -231,7 +229,6 @@ public class PlayerController : MonoBehaviour, INoiseActor
 
         // Places the player one collider radius back from the contact point, along the line from
         // its centre.
-        Vector3 newPos = collisionPoint - (dir * playerCollider.radius);
-        player.position = newPos;
+        player.position = collisionPoint - (dir * playerCollider.radius);
     }
 }
