@@ -297,7 +297,6 @@ namespace OldPeopleAwarenessProgram
 
                     if (m_CurrentState != AwarenessState.Alerted && m_CurrentState != AwarenessState.InitiateAlert)
                     {
-                        SetCurrentTarget(m_NoiseActorsInVicinity[i]);
                         UpdateState(AwarenessState.Alerted);
                     }
                 }
