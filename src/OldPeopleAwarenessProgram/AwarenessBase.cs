@@ -391,8 +391,8 @@ namespace OldPeopleAwarenessProgram
 
         protected virtual void ReachedPatrolPoint()
         {
-            // Within 3 units of the first base the guard heads to m_patrolPoint; anywhere else it heads
-            // back to the first base.
+            // Within 3 units of the first base the guard heads to m_patrolPoint; anywhere else it
+            // heads back to the first base.
             float distanceToBase = (transform.position - m_firstBase.position).magnitude;
 
             if (distanceToBase < 3f)
